@@ -368,6 +368,7 @@ namespace Dalnovia
 			this.radioButtonSensors.Size = new System.Drawing.Size(200, 24);
 			this.radioButtonSensors.TabIndex = 13;
 			this.radioButtonSensors.Text = "Sensors";
+			this.radioButtonSensors.CheckedChanged += new System.EventHandler(this.radioButtonForwardingAction_CheckedChanged);
 			// 
 			// ReminderOptionsForm
 			// 

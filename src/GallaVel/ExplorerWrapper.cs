@@ -15,6 +15,16 @@ namespace Dalnovia
 
         private CommandBarButton buttonReminderForwarding;
 
+        public ExplorerWrapper(Connect connect_instance, Outlook.Explorer explorer)
+        {
+            _connect_instance = connect_instance;
+            Explorer = explorer;
+
+            buttonReminderForwarding = (CommandBarButton)Explorer.CommandBars["Standard"].Controls.Add(MsoControlType.msoControlButton, Type.Missing, Type.Missing, Type.Missing, true);
+            buttonReminderForwarding.Style = MsoButtonStyle.msoButtonIconAndCaption;
+            buttonReminderForwarding.Click += new _CommandBarButtonEvents_ClickEventHandler(buttonReminderForwarding_Click);
+            UpdateReminderForwardingStatus();
+        }
 
 
 
@@ -98,7 +108,7 @@ namespace Dalnovia
                 _connect_instance.bReminderDismissedAfterKAlert = o.IsReminderDismissedAfterwards;
                 
                 _connect_instance.NotifyReminderOptions(); // apply setting
-                _connect_instance.SaveGallaVelProfile();
+                _connect_instance.SaveDalnoviaReminderProfile();
             }
 
 

@@ -12,6 +12,25 @@ namespace Dalnovia
 		private object CurrentItem;
 		private Office.CommandBarButton buttonReminderPreview;
 
+		public InspectorWrapper(Connect connect_instance, Outlook.Inspector inspector)
+		{
+			_connect_instance = connect_instance;
+			Inspector = inspector;
+			CurrentItem = Inspector.CurrentItem;
+
+			((Outlook.InspectorEvents_10_Event)Inspector).Activate += new Outlook.InspectorEvents_10_ActivateEventHandler(InspectorEvents_Activate);
+			((Outlook.InspectorEvents_10_Event)Inspector).Close += new Outlook.InspectorEvents_10_CloseEventHandler(InspectorEvents_Close);
+			((Outlook.ItemEvents_10_Event)CurrentItem).Close += new Outlook.ItemEvents_10_CloseEventHandler(CurrentItemEvents_Close);
+			((Outlook.ItemEvents_10_Event)CurrentItem).PropertyChange += new Outlook.ItemEvents_10_PropertyChangeEventHandler(CurrentItemEvents_PropertyChange);
+
+			buttonReminderPreview = (Office.CommandBarButton)Inspector.CommandBars["Standard"].Controls.Add(Office.MsoControlType.msoControlButton, System.Type.Missing, System.Type.Missing, System.Type.Missing, true);
+			buttonReminderPreview.Style = Office.MsoButtonStyle.msoButtonIconAndCaption;
+			buttonReminderPreview.Caption = "K'Alert Preview";
+			buttonReminderPreview.TooltipText = "Preview the K'Alert message";
+			buttonReminderPreview.FaceId = (int)FACE_ID.Lightning;
+			buttonReminderPreview.Click += new Office._CommandBarButtonEvents_ClickEventHandler(buttonReminderPreview_Click);
+			UpdateReminderPreviewStatus();
+		}
 
 
 		#region Outlook events interface

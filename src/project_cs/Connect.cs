@@ -104,6 +104,42 @@ namespace Dalnovia
 		public void OnAddInsUpdate(ref System.Array custom)
 		{
 		}
+
+        /// <summary>
+        ///      Implements the OnStartupComplete method of the IDTExtensibility2 interface.
+        ///      Receives notification that the host application has completed loading.
+        /// </summary>
+        /// <param term='custom'>
+        ///      Array of parameters that are host application specific.
+        /// </param>
+        /// <seealso class='IDTExtensibility2' />
+		public void OnStartupComplete(ref System.Array custom)
+		{
+            Png.Utility.SetupLogFileName();
+            LoadDalnoviaReminderProfile();
+            OutlookItemSink = new ArrayList();
+            ReminderFiredTime_table = new Hashtable();
+
+            MyInspectorCollection = OutlookApp.Inspectors;
+            MyInspectorCollection.NewInspector += new Outlook.InspectorsEvents_NewInspectorEventHandler(Inspectors_NewInspector);
+            foreach (Outlook.Inspector inspector in MyInspectorCollection)
+                Inspectors_NewInspector(inspector);
+            MyExplorerCollection = OutlookApp.Explorers;
+            MyExplorerCollection.NewExplorer += new Outlook.ExplorersEvents_NewExplorerEventHandler(Explorers_NewExplorer);
+            foreach (Outlook.Explorer explorer in MyExplorerCollection)
+                Explorers_NewExplorer(explorer);
+
+            MyRemindersCollection = OutlookApp.Reminders;
+            MyRemindersCollection.ReminderFire += new Outlook.ReminderCollectionEvents_ReminderFireEventHandler(MyRemindersCollection_ReminderFire);
+            MyRemindersCollection.ReminderRemove += new Outlook.ReminderCollectionEvents_ReminderRemoveEventHandler(MyRemindersCollection_ReminderRemove);
+            MyRemindersCollection.Snooze += new Outlook.ReminderCollectionEvents_SnoozeEventHandler(MyRemindersCollection_Snooze);
+            MyRemindersCollection.ReminderChange += new Outlook.ReminderCollectionEvents_ReminderChangeEventHandler(MyRemindersCollection_ReminderChange);
+
+            update_timer = new System.Timers.Timer(1000);
+            update_timer.Elapsed += new ElapsedEventHandler(OnTimerEvent);
+            update_timer.Start();
+            Png.Utility.LogWritingOperation("Dalnovia Reminder is loaded");
+		}
         
         /// <summary>
         ///      Implements the OnBeginShutdown method of the IDTExtensibility2 interface.
@@ -118,6 +154,36 @@ namespace Dalnovia
             ShutDownAddIn();
             Png.Utility.LogWritingOperation("Dalnovia Reminder is unloaded");
 		}
+        private void ShutDownAddIn()
+        {
+            if (update_timer != null)
+            {
+                update_timer.Stop();
+                update_timer.Elapsed -= new ElapsedEventHandler(OnTimerEvent);
+                update_timer.Dispose();
+                update_timer = null;
+            }
+            if (MyInspectorCollection != null)
+            {
+                MyInspectorCollection.NewInspector -= new Outlook.InspectorsEvents_NewInspectorEventHandler(Inspectors_NewInspector);
+                MyInspectorCollection = null;
+            }
+            if (MyExplorerCollection != null)
+            {
+                MyExplorerCollection.NewExplorer -= new Outlook.ExplorersEvents_NewExplorerEventHandler(Explorers_NewExplorer);
+                MyExplorerCollection = null;
+            }
+            if (MyRemindersCollection != null)
+            {
+                MyRemindersCollection.ReminderFire -= new Outlook.ReminderCollectionEvents_ReminderFireEventHandler(MyRemindersCollection_ReminderFire);
+                MyRemindersCollection.ReminderRemove -= new Outlook.ReminderCollectionEvents_ReminderRemoveEventHandler(MyRemindersCollection_ReminderRemove);
+                MyRemindersCollection.Snooze -= new Outlook.ReminderCollectionEvents_SnoozeEventHandler(MyRemindersCollection_Snooze);
+                MyRemindersCollection.ReminderChange -= new Outlook.ReminderCollectionEvents_ReminderChangeEventHandler(MyRemindersCollection_ReminderChange);
+                MyRemindersCollection = null;
+            }
+            if (OutlookItemSink != null)
+                OutlookItemSink.Clear();
+        }
         private void OnTimerEvent(object source, ElapsedEventArgs e)
         {
             //check ready for KAlert

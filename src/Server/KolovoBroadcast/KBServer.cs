@@ -10,6 +10,7 @@ namespace Dalnovia
 		TextMessage	= 0,
 			EMail		= 1,
 			PhoneCall	= 2,
+			BBPin		= 3,
 			InValid	= -1,
 	} // enum KAlertActionEnum
 } // namespace Dalnovia
