@@ -85,30 +85,43 @@ namespace Microsoft.Office.Interop.Outlook
 		public OfficeCore.CommandBars CommandBars { get; } = new OfficeCore.CommandBars();
 	}
 
-	public class Explorers : IEnumerable
+	/// <summary>What the stand-in's window collections share; Outlook's collections are separate types.</summary>
+	public abstract class WindowCollection<T> : IEnumerable
 	{
 		readonly Application app;
 
-		internal Explorers(Application app)
+		internal WindowCollection(Application app)
 		{
 			this.app = app;
 		}
 
-		public event ExplorersEvents_NewExplorerEventHandler NewExplorer;
-
 		public int Count
 		{
-			get { return app.Windows.FindAll(w => w is Explorer).Count; }
+			get { return app.Windows.FindAll(w => w is T).Count; }
 		}
 
 		public IEnumerator GetEnumerator()
 		{
-			return app.Windows.FindAll(w => w is Explorer).GetEnumerator();
+			return app.Windows.FindAll(w => w is T).GetEnumerator();
 		}
+
+		internal void Add(T window)
+		{
+			app.Windows.Add(window);
+		}
+	}
+
+	public class Explorers : WindowCollection<Explorer>
+	{
+		internal Explorers(Application app) : base(app)
+		{
+		}
+
+		public event ExplorersEvents_NewExplorerEventHandler NewExplorer;
 
 		internal void Open(Explorer explorer)
 		{
-			app.Windows.Add(explorer);
+			Add(explorer);
 			if (NewExplorer != null)
 				NewExplorer(explorer);
 		}
@@ -134,30 +147,17 @@ namespace Microsoft.Office.Interop.Outlook
 		}
 	}
 
-	public class Inspectors : IEnumerable
+	public class Inspectors : WindowCollection<Inspector>
 	{
-		readonly Application app;
-
-		internal Inspectors(Application app)
+		internal Inspectors(Application app) : base(app)
 		{
-			this.app = app;
 		}
 
 		public event InspectorsEvents_NewInspectorEventHandler NewInspector;
 
-		public int Count
-		{
-			get { return app.Windows.FindAll(w => w is Inspector).Count; }
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return app.Windows.FindAll(w => w is Inspector).GetEnumerator();
-		}
-
 		internal void Open(Inspector inspector)
 		{
-			app.Windows.Add(inspector);
+			Add(inspector);
 			if (NewInspector != null)
 				NewInspector(inspector);
 		}
