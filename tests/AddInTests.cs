@@ -27,14 +27,14 @@ namespace Dalnovia.Tests
 				Explorer second = new Explorer();
 				s.Outlook.App.Explorers.Open(second);
 				string button = "\"K'Alert Email\" tooltip \"Send K'Alert Email to me@example.com\" face 346 visible True";
-				Assert.Equal("1 Explorer\n   " + button + "\n2 Explorer\n   " + button + "\n", s.Run("windows").Replace("\r", ""));
+				Assert.Equal("1 Explorer\n   " + button + "\n2 Explorer\n   " + button + "\n", s.Run("windows"));
 
 				s.Run("quit");
 				Assert.False(s.Outlook.Running);
 				Assert.EndsWith("Operation: Dalnovia Reminder is unloaded", s.Log.TrimEnd());
 				s.Outlook.App.Explorers.Open(new Explorer());
 				Assert.Equal(3, s.Outlook.App.Explorers.Count);
-				Assert.DoesNotContain("\n3 Explorer\n   ", s.Run("windows").Replace("\r", ""));
+				Assert.DoesNotContain("\n3 Explorer\n   ", s.Run("windows"));
 			}
 		}
 
@@ -49,7 +49,7 @@ namespace Dalnovia.Tests
 				s.Run("new task Subject=Call Bob Status=olTaskInProgress");
 				s.Run("fire 1");
 				s.Run("fire 2");
-				string mail = s.WaitForMail().Replace("\r", "");
+				string mail = s.WaitForMail();
 				Assert.StartsWith("Mail sent\nTo: me@example.com\nSubject: Forwarded Reminder\n2 K'Alert\n", mail);
 				Assert.Contains("\nAppointment: Review(Room 4), 12/11 10:00 - 11:30.\n", mail);
 				Assert.Contains("\nTask: Call Bob (In Progress).\n", mail);
@@ -60,7 +60,7 @@ namespace Dalnovia.Tests
 				s.AddIn.strKAlertMobilePhoneNumber = "5551234567";
 				s.Run("new contact FullName=Ann Lee");
 				s.Run("fire 3");
-				Assert.StartsWith("Mail sent\nTo: 5551234567@vtext.com\nSubject: Forwarded Reminder\nK'Alert\nContact: Ann Lee.\n", s.WaitForMail().Replace("\r", ""));
+				Assert.StartsWith("Mail sent\nTo: 5551234567@vtext.com\nSubject: Forwarded Reminder\nK'Alert\nContact: Ann Lee.\n", s.WaitForMail());
 			}
 		}
 
@@ -84,7 +84,7 @@ namespace Dalnovia.Tests
 				s.Run("dismiss 2");
 				s.Run("set 3 ReminderSet=False");
 				s.Run("set 4 Subject=D2");
-				string mail = s.WaitForMail().Replace("\r", "");
+				string mail = s.WaitForMail();
 				Assert.Contains("\nK'Alert\nMail: F from Ann received at ", mail);
 				Assert.DoesNotContain("Task:", mail);
 			}
@@ -109,7 +109,7 @@ namespace Dalnovia.Tests
 				});
 				string shown = "1 Explorer\n   \"K'Alert Message\" tooltip \"Send K'Alert Text Message to Verizon - (555) 123-4567\" face 346 visible True\n"
 					+ "2 Inspector: item 1\n   \"K'Alert Preview\" tooltip \"Preview the K'Alert message\" face 346 visible True\n";
-				Assert.Equal(shown, s.Run("windows").Replace("\r", ""));
+				Assert.Equal(shown, s.Run("windows"));
 				using (RegistryKey key = Registry.LocalMachine.OpenSubKey(OutlookSession.RegistryName))
 				{
 					Assert.Equal("True", key.GetValue("bKAlertActivated"));
@@ -125,7 +125,7 @@ namespace Dalnovia.Tests
 					f.bKAlertActivated = false;
 					return f.CancelButton;
 				});
-				Assert.Equal(shown, s.Run("windows").Replace("\r", ""));
+				Assert.Equal(shown, s.Run("windows"));
 			}
 			using (OutlookSession s = new OutlookSession())
 				Assert.Contains("\"K'Alert Message\" tooltip \"Send K'Alert Text Message to Verizon - (555) 123-4567\"", s.Run("windows"));
@@ -199,7 +199,7 @@ namespace Dalnovia.Tests
 				Assert.Contains(preview + "False", s.Run("windows"));
 
 				s.Run("close 2");
-				Assert.Equal("1 Explorer\n   \"No K'Alert\" tooltip \"Setting K'Alert Options\" face 330 visible True\n", s.Run("windows").Replace("\r", ""));
+				Assert.Equal("1 Explorer\n   \"No K'Alert\" tooltip \"Setting K'Alert Options\" face 330 visible True\n", s.Run("windows"));
 				s.Run("open 1");
 				s.Run("close 1");
 				Assert.True(s.Outlook.Running);

@@ -52,7 +52,7 @@ namespace Dalnovia.Tests
 		{
 			int start = output.ToString().Length;
 			Outlook.Execute(command);
-			return output.ToString().Substring(start);
+			return output.ToString().Substring(start).Replace("\r", "");
 		}
 
 		/// <summary>Runs a command that opens the options dialog or a message box. Each step fills the dialog and
@@ -97,7 +97,7 @@ namespace Dalnovia.Tests
 			while (!output.ToString().Substring(start).Contains("Mail sent") && watch.Elapsed.TotalSeconds < 20)
 				System.Threading.Thread.Sleep(100);
 			System.Threading.Thread.Sleep(300);
-			return output.ToString().Substring(start);
+			return output.ToString().Substring(start).Replace("\r", "");
 		}
 
 		public void Dispose()
