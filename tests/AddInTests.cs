@@ -65,6 +65,24 @@ namespace Dalnovia.Tests
 		}
 
 		[Fact]
+		public void RemindersFiringWhileTheTimerChecksThemAreForwarded()
+		{
+			SaveEmailOptions("False");
+			using (OutlookSession s = new OutlookSession())
+			{
+				s.AddIn.nReminderTriggerDelaySeconds = 3600;
+				for (int i = 1; i <= 10000; i++)
+				{
+					s.Outlook.Execute("new task");
+					s.Outlook.Execute("fire " + i);
+				}
+				System.Threading.Thread.Sleep(1500);
+				s.AddIn.nReminderTriggerDelaySeconds = 1;
+				Assert.StartsWith("Mail sent\nTo: me@example.com\nSubject: Forwarded Reminder\n9999 K'Alert\n", s.WaitForMail("fire 1"));
+			}
+		}
+
+		[Fact]
 		public void RemindersSnoozedDismissedChangedOrFiredWhileInactiveAreNotForwarded()
 		{
 			SaveEmailOptions("False");
@@ -110,7 +128,7 @@ namespace Dalnovia.Tests
 				string shown = "1 Explorer\n   \"K'Alert Message\" tooltip \"Send K'Alert Text Message to Verizon - (555) 123-4567\" face 346 visible True\n"
 					+ "2 Inspector: item 1\n   \"K'Alert Preview\" tooltip \"Preview the K'Alert message\" face 346 visible True\n";
 				Assert.Equal(shown, s.Run("windows"));
-				using (RegistryKey key = Registry.LocalMachine.OpenSubKey(OutlookSession.RegistryName))
+				using (RegistryKey key = Registry.CurrentUser.OpenSubKey(OutlookSession.RegistryName))
 				{
 					Assert.Equal("True", key.GetValue("bKAlertActivated"));
 					Assert.Equal(15, key.GetValue("nReminderTriggerDelaySeconds"));

@@ -19,19 +19,14 @@ namespace Dalnovia.Tests
 		public readonly Microsoft.Office.Interop.Outlook.OutlookProgram Outlook;
 		public readonly List<string> Messages = new List<string>();
 		readonly StringWriter output = new StringWriter();
+		readonly TextWriter writer;
 		readonly TextWriter console = Console.Out;
-
-		static OutlookSession()
-		{
-			// Mono keeps HKLM in this folder: the tests leave the user's options alone.
-			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "dalnovia-tests-registry"));
-		}
 
 		/// <summary>Replaces the saved options with these name/value pairs.</summary>
 		public static RegistryKey SaveOptions(params object[] values)
 		{
-			Registry.LocalMachine.DeleteSubKeyTree(RegistryName, false);
-			RegistryKey key = Registry.LocalMachine.CreateSubKey(RegistryName);
+			Registry.CurrentUser.DeleteSubKeyTree(RegistryName, false);
+			RegistryKey key = Registry.CurrentUser.CreateSubKey(RegistryName);
 			for (int i = 0; i < values.Length; i += 2)
 				key.SetValue((string)values[i], values[i + 1]);
 			return key;
@@ -39,7 +34,8 @@ namespace Dalnovia.Tests
 
 		public OutlookSession()
 		{
-			Console.SetOut(TextWriter.Synchronized(output));
+			writer = TextWriter.Synchronized(output);
+			Console.SetOut(writer);
 			Outlook = new Microsoft.Office.Interop.Outlook.OutlookProgram(AddIn);
 		}
 
@@ -48,11 +44,17 @@ namespace Dalnovia.Tests
 			get { return File.ReadAllText(Png.Utility.AppDataDirectory + "Log_" + DateTime.Now.ToString("MMdd") + ".txt"); }
 		}
 
+		/// <summary>What Outlook has printed; the timer's thread prints too.</summary>
+		string Output
+		{
+			get { lock (writer) return output.ToString(); }
+		}
+
 		public string Run(string command)
 		{
-			int start = output.ToString().Length;
+			int start = Output.Length;
 			Outlook.Execute(command);
-			return output.ToString().Substring(start).Replace("\r", "");
+			return Output.Substring(start).Replace("\r", "");
 		}
 
 		/// <summary>Runs a command that opens the options dialog or a message box. Each step fills the dialog and
@@ -89,15 +91,19 @@ namespace Dalnovia.Tests
 			}
 		}
 
-		/// <summary>Waits for the next mail that the add-in sends, and returns it.</summary>
-		public string WaitForMail()
+		/// <summary>Waits for the next mail that the add-in sends, running the command meanwhile if one is given, and returns it.</summary>
+		public string WaitForMail(string command = null)
 		{
-			int start = output.ToString().Length;
+			int start = Output.Length;
 			Stopwatch watch = Stopwatch.StartNew();
-			while (!output.ToString().Substring(start).Contains("Mail sent") && watch.Elapsed.TotalSeconds < 20)
-				System.Threading.Thread.Sleep(100);
+			while (!Output.Substring(start).Contains("Mail sent") && watch.Elapsed.TotalSeconds < 20)
+			{
+				if (command != null)
+					Outlook.Execute(command);
+				System.Threading.Thread.Sleep(command != null ? 1 : 100);
+			}
 			System.Threading.Thread.Sleep(300);
-			return output.ToString().Substring(start).Replace("\r", "");
+			return Output.Substring(start).Replace("\r", "");
 		}
 
 		public void Dispose()

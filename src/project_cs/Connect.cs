@@ -192,17 +192,19 @@ namespace Dalnovia
             lastTimeCheckKAlert = System.DateTime.Now.AddDays(1);
             //check the time to trigger KAlert
             ArrayList fired_reminder_list = new ArrayList();
-            foreach (Outlook.Reminder reminder in ReminderFiredTime_table.Keys)
-                if (((DateTime)ReminderFiredTime_table[reminder]).AddSeconds(nReminderTriggerDelaySeconds) < System.DateTime.Now)
-                    fired_reminder_list.Add(reminder);
+            lock (ReminderFiredTime_table.SyncRoot)
+                foreach (Outlook.Reminder reminder in ReminderFiredTime_table.Keys)
+                    if (((DateTime)ReminderFiredTime_table[reminder]).AddSeconds(nReminderTriggerDelaySeconds) < System.DateTime.Now)
+                        fired_reminder_list.Add(reminder);
             try
             {
                 if (fired_reminder_list.Count > 0)
                 {
+                    lock (ReminderFiredTime_table.SyncRoot)
+                        foreach (Outlook.Reminder reminder in fired_reminder_list)
+                            ReminderFiredTime_table.Remove(reminder);
                     //Trigger Reminder Forwarding Method                    
                     TriggerReminderForwarding(fired_reminder_list);
-                    foreach (Outlook.Reminder reminder in fired_reminder_list)
-                        ReminderFiredTime_table.Remove(reminder);
                 }
             }
             catch (Exception ex)
@@ -218,7 +220,7 @@ namespace Dalnovia
             string RegistryName = @"Software\Ixlarex\Dalnovia\ReminderForwarding";
             try
             {
-                RegistryKey SubRegKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(RegistryName);
+                RegistryKey SubRegKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(RegistryName);
                 try
                 {
                     bKAlertActivated = SubRegKey.GetValue("bKAlertActivated", "False").ToString() == "True";
@@ -246,7 +248,7 @@ namespace Dalnovia
             string RegistryName = @"Software\Ixlarex\Dalnovia\ReminderForwarding";
             try
             {
-                RegistryKey SubRegKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(RegistryName);
+                RegistryKey SubRegKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(RegistryName);
                 try
                 {
                     SubRegKey.SetValue("bKAlertActivated", this.bKAlertActivated);
@@ -276,7 +278,8 @@ namespace Dalnovia
         {
             if (bKAlertActivated == false)
                 return;
-            ReminderFiredTime_table[reminder] = System.DateTime.Now;
+            lock (ReminderFiredTime_table.SyncRoot)
+                ReminderFiredTime_table[reminder] = System.DateTime.Now;
         }
         private void MyRemindersCollection_ReminderRemove()
         {
@@ -284,33 +287,38 @@ namespace Dalnovia
                 return;
             ArrayList reminder_list = new ArrayList();
             bool isset;
-            foreach (Outlook.Reminder reminder in ReminderFiredTime_table.Keys)
+            lock (ReminderFiredTime_table.SyncRoot)
             {
-                isset = false;
-                if (reminder.Item is Outlook.TaskItem)
-                    isset = ((Outlook.TaskItem)reminder.Item).ReminderSet;
-                else if (reminder.Item is Outlook.AppointmentItem)
-                    isset = ((Outlook.AppointmentItem)reminder.Item).ReminderSet;
-                else if (reminder.Item is Outlook.MailItem)
-                    isset = ((Outlook.MailItem)reminder.Item).ReminderSet;
-                if (!isset)
-                    reminder_list.Add(reminder);
+                foreach (Outlook.Reminder reminder in ReminderFiredTime_table.Keys)
+                {
+                    isset = false;
+                    if (reminder.Item is Outlook.TaskItem)
+                        isset = ((Outlook.TaskItem)reminder.Item).ReminderSet;
+                    else if (reminder.Item is Outlook.AppointmentItem)
+                        isset = ((Outlook.AppointmentItem)reminder.Item).ReminderSet;
+                    else if (reminder.Item is Outlook.MailItem)
+                        isset = ((Outlook.MailItem)reminder.Item).ReminderSet;
+                    if (!isset)
+                        reminder_list.Add(reminder);
 
+                }
+                foreach (Outlook.Reminder reminder in reminder_list)
+                    ReminderFiredTime_table.Remove(reminder);
             }
-            foreach (Outlook.Reminder reminder in reminder_list)
-                ReminderFiredTime_table.Remove(reminder);
         }
         private void MyRemindersCollection_Snooze(Outlook.Reminder reminder)
         {
             if (bKAlertActivated == false)
                 return;
-            ReminderFiredTime_table.Remove(reminder);
+            lock (ReminderFiredTime_table.SyncRoot)
+                ReminderFiredTime_table.Remove(reminder);
         }
         private void MyRemindersCollection_ReminderChange(Outlook.Reminder reminder)
         {
             if (bKAlertActivated == false)
                 return;
-            ReminderFiredTime_table.Remove(reminder);
+            lock (ReminderFiredTime_table.SyncRoot)
+                ReminderFiredTime_table.Remove(reminder);
         }
         private void TriggerReminderForwarding(ArrayList reminder_list)
         {
