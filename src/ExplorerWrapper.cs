@@ -37,7 +37,7 @@ namespace Dalnovia
         {
             if (_connect_instance.bKAlertActivated)
             {
-                buttonReminderForwarding.FaceId = 346;
+                buttonReminderForwarding.FaceId = (int)FACE_ID.Lightning;
 
                 switch (_connect_instance.KAlertActionOption)
                 {
@@ -71,7 +71,7 @@ namespace Dalnovia
             {
                 buttonReminderForwarding.Caption = "No K'Alert";
                 buttonReminderForwarding.TooltipText = "Setting K'Alert Options";
-                buttonReminderForwarding.FaceId = 330;
+                buttonReminderForwarding.FaceId = (int)FACE_ID.Stop;
             }
         }
 
