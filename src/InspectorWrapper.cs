@@ -107,7 +107,7 @@ namespace Dalnovia
                     bReminderSet = ((Outlook.AppointmentItem)CurrentItem).ReminderSet;
                 else if (CurrentItem is Outlook.MailItem)
                     bReminderSet = ((Outlook.MailItem)CurrentItem).ReminderSet;
-                buttonReminderPreview.Visible = !_connect_instance.bKAlertActivated ? false : bReminderSet;
+                buttonReminderPreview.Visible = _connect_instance.bKAlertActivated && bReminderSet;
             }
         }
 
