@@ -388,26 +388,26 @@ namespace Dalnovia
                     msg = msg + "Task:";
                     if (myTaskItem.Subject != null && myTaskItem.Subject.Trim() != "")
                         msg = msg + " " + myTaskItem.Subject.Trim();
-                    string status2 = "";
+                    string status = "";
                     switch (myTaskItem.Status)
                     {
                         case Outlook.OlTaskStatus.olTaskComplete:
-                            status2 = "Completed";
+                            status = "Completed";
                             break;
                         case Outlook.OlTaskStatus.olTaskDeferred:
-                            status2 = "Deferred";
+                            status = "Deferred";
                             break;
                         case Outlook.OlTaskStatus.olTaskInProgress:
-                            status2 = "In Progress";
+                            status = "In Progress";
                             break;
                         case Outlook.OlTaskStatus.olTaskNotStarted:
-                            status2 = "Not Started";
+                            status = "Not Started";
                             break;
                         case Outlook.OlTaskStatus.olTaskWaiting:
-                            status2 = "Waiting";
+                            status = "Waiting";
                             break;
                     }
-                    msg = msg + " (" + status2 + ")";
+                    msg = msg + " (" + status + ")";
                     if (myTaskItem.StartDate < System.DateTime.Now.AddYears(50))
                         msg = msg + ", " + (System.DateTime.Now > myTaskItem.StartDate ? "started" : "will start") + " on " + myTaskItem.StartDate.ToString("MM/dd");
                     if (myTaskItem.DueDate < System.DateTime.Now.AddYears(50))
@@ -494,26 +494,26 @@ namespace Dalnovia
                     msg += "You have a Task reminder";
                     if (myTaskItem.Subject != null && myTaskItem.Subject.Trim() != "")
                         msg += myTaskItem.Subject.Trim();
-                    string status2 = "";
+                    string status = "";
                     switch (myTaskItem.Status)
                     {
                         case Outlook.OlTaskStatus.olTaskComplete:
-                            status2 = "Completed";
+                            status = "Completed";
                             break;
                         case Outlook.OlTaskStatus.olTaskDeferred:
-                            status2 = "Deferred";
+                            status = "Deferred";
                             break;
                         case Outlook.OlTaskStatus.olTaskInProgress:
-                            status2 = "In Progress";
+                            status = "In Progress";
                             break;
                         case Outlook.OlTaskStatus.olTaskNotStarted:
-                            status2 = "Not Started";
+                            status = "Not Started";
                             break;
                         case Outlook.OlTaskStatus.olTaskWaiting:
-                            status2 = "Waiting";
+                            status = "Waiting";
                             break;
                     }
-                    msg = msg + " " + status2;
+                    msg = msg + " " + status;
                     if (myTaskItem.StartDate < System.DateTime.Now.AddYears(50))
                         msg = msg + ", " + (System.DateTime.Now > myTaskItem.StartDate ? "started" : "will start") + " on " + myTaskItem.StartDate.ToString("MM/dd");
                     if (myTaskItem.DueDate < System.DateTime.Now.AddYears(50))
